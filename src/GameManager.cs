@@ -217,7 +217,7 @@ public class GameManager : MonoBehaviour
         GameAudioManager.EngineSource.Pause();
         yield return new WaitForSeconds(0.5f);
         // The counter runs from 1 to 20 and wraps, so the start-game ad shows once every 20
-        // results once the key exists.
+        // results.
         SetGameResultCount();
         if (GetGameResultCount() >= 20)
         {
@@ -556,17 +556,17 @@ public class GameManager : MonoBehaviour
     public void SetGameResultCount()
     {
         int count = 0;
-        // The count only advances once the key exists; nothing shown creates it.
+        // A missing key counts from 0, so the first result stores 1.
         if (PlayerPrefs.HasKey(GlobalVariables.GameResultCount))
         {
             count = PlayerPrefsX.GetIntArray(GlobalVariables.GameResultCount)[0];
-            count++;
-            if (count > 20)
-            {
-                count = 1;
-            }
-            PlayerPrefsX.SetIntArray(GlobalVariables.GameResultCount, new int[] { count});
         }
+        count++;
+        if (count > 20)
+        {
+            count = 1;
+        }
+        PlayerPrefsX.SetIntArray(GlobalVariables.GameResultCount, new int[] { count});
     }
     /// <summary>
     /// 获取游戏结束总次数
