@@ -136,7 +136,10 @@ public class GameAudioControler : MonoBehaviour
     /// </summary>
     public void PlayNitrogenSound()
     {
-        // Unlike the other one-shot sounds, this one ignores isSoundOn.
+        if (!isSoundOn)
+        {
+            return;
+        }
         NitrogenSource.audio.PlayOneShot(NitrogenClip);
     }
     /// <summary>
