@@ -1,0 +1,13 @@
+using Xunit;
+
+public class LaunchTests
+{
+    [Fact]
+    public void LoadingGivesWayToTheStartScreenWithTheDefaultCoins()
+    {
+        string output = Play.Boot();
+        Assert.Contains("screen: Start_Group", Play.Do("screen"));
+        Assert.Equal(1000, GlobalVariables.PlayerCoin);
+        Assert.Contains("label Label_Coin: $:1000", Play.Do("tap Button_Play", "screen"));
+    }
+}
