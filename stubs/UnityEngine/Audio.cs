@@ -13,7 +13,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float pitch = 1f;
-        public float volume = 1f;
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_StartTime;
 

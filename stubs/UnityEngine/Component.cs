@@ -54,11 +54,6 @@ namespace UnityEngine
             return Engine.StartRoutine(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopRoutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);

@@ -80,7 +80,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> s_Values;
-        static string File_ { get { return Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"); } }
+        static string FilePath { get { return Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"); } }
 
         static Dictionary<string, string> Values
         {
@@ -89,8 +89,8 @@ namespace UnityEngine
                 if (s_Values == null)
                 {
                     s_Values = new Dictionary<string, string>();
-                    if (File.Exists(File_))
-                        foreach (string line in File.ReadAllLines(File_))
+                    if (File.Exists(FilePath))
+                        foreach (string line in File.ReadAllLines(FilePath))
                         {
                             int tab = line.IndexOf('\t');
                             if (tab > 0) s_Values[line.Substring(0, tab)] = line.Substring(tab + 1);
@@ -132,7 +132,7 @@ namespace UnityEngine
         {
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, string> pair in Values) lines.Add(pair.Key + "\t" + pair.Value);
-            File.WriteAllLines(File_, lines);
+            File.WriteAllLines(FilePath, lines);
         }
     }
 
