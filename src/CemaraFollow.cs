@@ -21,22 +21,11 @@ public class CemaraFollow : MonoBehaviour
     public float positionDamping = 8f;
     public float rotationDamping = 5f;
 
-    // The car followed last frame and where it was, so the camera can be carried along with it.
-    private Transform m_LastTarget;
-    private Vector3 m_LastTargetPosition;
-
     void LateUpdate()
     {
         if (target == null || isTurn)
         {
-            // Following starts afresh once it resumes.
-            m_LastTarget = null;
             return;
-        }
-        if (target != m_LastTarget)
-        {
-            m_LastTarget = target;
-            m_LastTargetPosition = target.position;
         }
         Quaternion wantedRotation = Quaternion.Euler(0f, rotateYValue, 0f);
         Vector3 wantedPosition = target.position - wantedRotation * Vector3.forward * distance + Vector3.up * height;
@@ -49,11 +38,8 @@ public class CemaraFollow : MonoBehaviour
             wantedPosition.z = positionValue;
         }
 
-        // The camera first moves as far as the car moved since the last frame, so it does not fall
-        // behind at speed; only the rest of the gap (a shake, a new heading or centre line) is eased.
-        Vector3 position = transform.position + (target.position - m_LastTargetPosition);
-        m_LastTargetPosition = target.position;
-        transform.position = Vector3.Lerp(position, wantedPosition, Time.deltaTime * positionDamping);
+        // Easing toward the wanted pose lets a shake, a new heading or centre line fade out.
+        transform.position = Vector3.Lerp(transform.position, wantedPosition, Time.deltaTime * positionDamping);
 
         Vector3 angles = transform.eulerAngles;
         float t = Time.deltaTime * rotationDamping;
