@@ -7,6 +7,7 @@ public class CameraShake : MonoBehaviour
 {
     private Vector3 originPosition;
     private Quaternion originRotation;
+    private Vector3 shakeOffset;
     private float shake_decay;
     private float shake_intensity;
 
@@ -14,13 +15,16 @@ public class CameraShake : MonoBehaviour
     {
         if (shake_intensity > 0)
         {
-            // Offsets are applied to the current pose each frame, so they add up during a shake.
-            transform.position = transform.position + Random.insideUnitSphere*shake_intensity;
+            // Last frame's offset is taken off first, so offsets do not add up and the camera
+            // may still be moved meanwhile; the rotation shakes about the pose that Shake found.
+            originPosition = transform.position - shakeOffset;
+            shakeOffset = Random.insideUnitSphere*shake_intensity;
+            transform.position = originPosition + shakeOffset;
             transform.rotation = new Quaternion(
-                transform.rotation.x + Random.Range(-shake_intensity, shake_intensity)*.1f,
-                transform.rotation.y + Random.Range(-shake_intensity, shake_intensity)*.1f,
-                transform.rotation.z + Random.Range(-shake_intensity, shake_intensity)*.1f,
-                transform.rotation.w + Random.Range(-shake_intensity, shake_intensity)*.1f);
+                originRotation.x + Random.Range(-shake_intensity, shake_intensity)*.1f,
+                originRotation.y + Random.Range(-shake_intensity, shake_intensity)*.1f,
+                originRotation.z + Random.Range(-shake_intensity, shake_intensity)*.1f,
+                originRotation.w + Random.Range(-shake_intensity, shake_intensity)*.1f);
             shake_intensity -= shake_decay;
         }
     }
@@ -28,6 +32,7 @@ public class CameraShake : MonoBehaviour
     public void Shake()
     {
         // Decaying 0.002 per frame from 0.1, a shake lasts about 50 frames.
+        originRotation = transform.rotation;
         shake_intensity = 0.1f;
         shake_decay = 0.002f;
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 /// <summary>
 /// 游戏内声音播放类
 /// </summary>
@@ -30,6 +31,8 @@ public class GameAudioControler : MonoBehaviour
     public AudioClip DeadClip;//僵尸死亡片段
     public AudioClip HitZombieClip;//撞击僵尸片段
     public AudioSource[] AllAudioSources;//所有音源集合
+    [HideInInspector]
+    public List<AudioSource> PausedSources = new List<AudioSource>();//关闭声音时正在播放的音源
     public bool isSoundOn = true;//是否开启游戏音效
     /// <summary>
     /// 初始化
@@ -42,15 +45,14 @@ public class GameAudioControler : MonoBehaviour
     /// </summary>
     public void GameBGMusicPlay()
     {
-        // When sound is off the clip is not swapped either, so the source keeps whatever clip it
-        // last had.
+        // Index 1 is the in-game track and index 0 the menu track, so BackGroundClip needs at
+        // least two entries. The clip is swapped even while sound is off, so turning sound on
+        // plays the right track.
+        BackGroundSource.clip = BackGroundClip[1];
         if (!isSoundOn)
         {
             return;
         }
-        // Index 1 is the in-game track and index 0 the menu track, so BackGroundClip needs at
-        // least two entries.
-        BackGroundSource.clip = BackGroundClip[1];
         BackGroundSource.Play();
     }
     /// <summary>
@@ -58,11 +60,11 @@ public class GameAudioControler : MonoBehaviour
     /// </summary>
     public void GUIBGMusicPlay()
     {
+        BackGroundSource.clip = BackGroundClip[0];
         if (!isSoundOn)
         {
             return ;
         }
-        BackGroundSource.clip = BackGroundClip[0];
         BackGroundSource.Play();
     }
     /// <summary>
@@ -93,18 +95,22 @@ public class GameAudioControler : MonoBehaviour
         if (!check.isChecked)
         {
             isSoundOn = true;
-            // Play restarts every source in AllAudioSources, including ones that had no clip or
-            // were not playing before.
-            foreach (AudioSource temp in AllAudioSources)
+            // Only the sources that were playing when sound went off start again.
+            foreach (AudioSource temp in PausedSources)
             {
                 temp.Play();
             }
+            PausedSources.Clear();
         }
         else
         {
             isSoundOn=false;
             foreach (AudioSource temp in AllAudioSources)
             {
+                if (temp.isPlaying)
+                {
+                    PausedSources.Add(temp);
+                }
                 temp.Pause();
             }
         }

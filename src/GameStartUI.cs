@@ -34,16 +34,21 @@ public class GameStartUI : MonoBehaviour
         if (!SoundCheck.isChecked)
         {
             m_GameAudioControler.isSoundOn = true;
-            foreach (AudioSource temp in m_GameAudioControler.AllAudioSources)
+            foreach (AudioSource temp in m_GameAudioControler.PausedSources)
             {
                 temp.Play();
             }
+            m_GameAudioControler.PausedSources.Clear();
         }
         else
         {
             m_GameAudioControler.isSoundOn = false;
             foreach (AudioSource temp in m_GameAudioControler.AllAudioSources)
             {
+                if (temp.isPlaying)
+                {
+                    m_GameAudioControler.PausedSources.Add(temp);
+                }
                 temp.Pause();
             }
         }

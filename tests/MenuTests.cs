@@ -29,10 +29,14 @@ public class MenuTests
     public void SoundGoesOffAndOnFromTheStartAndPauseScreens()
     {
         Play.Boot();
+        Audio.StartCoroutine(Audio.PlayAlarmOilSound());
+        Play.Do("wait 2.5");
         Assert.Contains("checkbox Checkbox_Sound: checked", Play.Do("tap Checkbox_Sound", "screen"));
         Assert.False(Audio.isSoundOn);
         Assert.False(Audio.BackGroundSource.isPlaying);
-        Assert.Contains("audio: BackGround plays Music_Menu", Play.Do("tap Checkbox_Sound"));
+        string back = Play.Do("tap Checkbox_Sound");
+        Assert.Contains("audio: BackGround plays Music_Menu", back);
+        Assert.DoesNotContain("OilAlarm", back);
         Assert.True(Audio.isSoundOn && Audio.BackGroundSource.isPlaying);
 
         Play.StartRun();
@@ -46,7 +50,8 @@ public class MenuTests
         string on = Play.Do("tap Checkbox_Sound");
         Assert.True(Audio.isSoundOn);
         Assert.Contains("audio: BackGround plays Music_Game", on);
-        Assert.Contains("audio: Engine plays Engine_0", on);
+        Assert.DoesNotContain("Engine", on);
+        Assert.Contains("audio: Engine plays Engine_0", Play.Do("tap Button_Resume"));
     }
 
     [Fact]
@@ -114,6 +119,9 @@ public class MenuTests
         int dist = (int)Play.Car.TotalDistance;
         Assert.True(dist > 100);
         string result = Play.Do("wait 2", "screen");
+        // The wall's shake is over and leaves the camera level on the road's centre line.
+        Assert.InRange(Camera.main.transform.up.y, 0.9999f, 1f);
+        Assert.InRange(Camera.main.transform.position.x, -0.01f, 0.01f);
         Assert.Contains("screen: Complete_Group", result);
         Assert.Equal(dist + "M", Label(result, "Label_Score"));
         Assert.Equal(dist + "M", Label(result, "Label_BestRecord"));
