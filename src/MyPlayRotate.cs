@@ -8,7 +8,7 @@ public class MyPlayRotate : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		// Starts at startRotate Euler angles and turns back to the rotation set in the scene.
-		iTween.RotateFrom(gameObject, iTween.Hash("rotation",startRotate,"easetype",types,"time",playTime));
+		// Starts at startRotate Euler angles and turns back to the rotation set in the scene after delayTime.
+		iTween.RotateFrom(gameObject, iTween.Hash("rotation",startRotate,"easetype",types,"time",playTime,"delay",delayTime));
 	}
 }

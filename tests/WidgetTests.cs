@@ -118,7 +118,7 @@ public class WidgetTests
         GameObject rot = Make("Rotate", Vector3.zero);
         rot.transform.eulerAngles = new Vector3(0f, 40f, 0f);
         MyPlayRotate r = Add<MyPlayRotate>(rot);
-        r.startRotate = new Vector3(0f, 100f, 0f); r.playTime = 1f; r.types = iTween.EaseType.linear;
+        r.startRotate = new Vector3(0f, 100f, 0f); r.delayTime = 0.2f; r.playTime = 0.8f; r.types = iTween.EaseType.linear;
         GameObject scale = Make("Scale", Vector3.zero);
         scale.transform.localScale = new Vector3(2f, 2f, 2f);
         MyPlayScale sc = Add<MyPlayScale>(scale);
@@ -126,9 +126,11 @@ public class WidgetTests
 
         Engine.Step();
         Near(0f, value.transform.localEulerAngles.y);
-        Near(100f, rot.transform.eulerAngles.y, 2f);
+        Near(100f, rot.transform.eulerAngles.y);
         Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), scale.transform.localScale);
-        Play.Do("wait 0.4");
+        Play.Do("wait 0.1");
+        Near(100f, rot.transform.eulerAngles.y);
+        Play.Do("wait 0.3");
         Between(30f, 120f, value.transform.localEulerAngles.y);
         Near(10f, value.transform.localEulerAngles.x);
         Near(20f, value.transform.localEulerAngles.z);
