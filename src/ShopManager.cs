@@ -188,8 +188,8 @@ public class ShopManager : MonoBehaviour
     {
 
         PropLevelSlider[propID].sliderValue = sliderValue;
-        // The label switches to "MAX" at level 3 whatever the configured Level is.
-        if (coin > 0 && level < 3)
+        // The label switches to "MAX" at the part's configured Level.
+        if (coin > 0 && level < m_GameManager.GamePropConfig[propID].Level)
         {
             PropPriceLabel[propID].text = "$" + coin;
         }
@@ -227,8 +227,8 @@ public class ShopManager : MonoBehaviour
             currentLevel = PlayerPrefsX.GetIntArray(m_GameManager.PropKey[propID] + CurrentCarID)[0];//获取道具当前等级
         }
 
-        // Level 3 is the hard cap, as in SetPropStatus.
-        if (currentLevel >= 3)//最大等级
+        // The part's configured Level is the cap, as in SetPropStatus.
+        if (currentLevel >= m_GameManager.GamePropConfig[propID].Level)//最大等级
         {
             return;
         }
@@ -285,7 +285,7 @@ public class ShopManager : MonoBehaviour
         else
         {
             // At the cap the label still gets the last price; SetPropStatus then shows "MAX"
-            // because the level is 3 or higher.
+            // because the level has reached Level.
             int id = m_GameManager.GamePropConfig[propID].Level - 1;
             price = m_GameManager.GamePropConfig[propID].Price[id];
             SetPropStatus(propID, 1, price, currentLevel);

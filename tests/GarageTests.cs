@@ -173,6 +173,17 @@ public class GarageTests
         Assert.Equal(3, Saved("Prop_Engine0"));
         Assert.Equal(850, Coins);
 
+        // A part configured with two levels is full at two.
+        Game.GamePropConfig[3].Level = 2;
+        Game.GamePropConfig[3].Price = new[] { 150, 350 };
+        PlayerPrefsX.SetIntArray("Prop_Engine0", new[] { 1 });
+        shop.BuyNormalPropsAction(3);
+        Assert.Equal(500, Coins);
+        Assert.Contains("label Label_EnginePrice: MAX", Play.Do("screen"));
+        shop.BuyNormalPropsAction(3);
+        Assert.Equal(2, Saved("Prop_Engine0"));
+        Assert.Equal(500, Coins);
+
         Game.SetPlayerTotalCoin(100);
         shop.BuyNormalPropsAction(4);
         Assert.False(PlayerPrefs.HasKey("Prop_Gun0"));
