@@ -515,7 +515,7 @@ public class CarManager : MonoBehaviour
             // 相机跟随方向 方位控制
             if (Mathf.Abs(currentAngle - roadAngle) > 90) {
 
-                if (currentAngle >= 0) {
+                if (currentAngle >= roadAngle) {
                     currentAngle -= 360;
                 } else {
                     currentAngle += 360;
@@ -603,12 +603,11 @@ public class CarManager : MonoBehaviour
 
                         // With a two-way junction, a left turn runs from point 0 to point 1 and
                         // the road point is turned by 180 degrees. Clamping, steering and the
-                        // camera then use the reversed heading. The z term is the raw quaternion
-                        // component and not an angle.
+                        // camera then use the reversed heading.
                         m_RoadPointTransform.rotation = Quaternion.Euler(new Vector3(
                             m_RoadPointTransform.rotation.eulerAngles.x,
                             m_RoadPointTransform.rotation.eulerAngles.y + 180,
-                            m_RoadPointTransform.rotation.z));
+                            m_RoadPointTransform.rotation.eulerAngles.z));
 
                     }
                 } else {

@@ -63,6 +63,11 @@ public class RunTests
         Assert.InRange(Distance(), before + 25, before + 35);
         Play.Do("wait 0.5");
         Assert.InRange(car.transform.position.x, -2.5f, -2.1f);
+
+        // A road heading just under 360 lets the car head just over 0, not snap to the left limit.
+        Field<Transform>(car, "m_RoadPointTransform").rotation = Quaternion.Euler(0, 359, 0);
+        Play.Do("tilt -0.5", "wait 0.5");
+        Assert.InRange(car.transform.eulerAngles.y, 5f, 20f);
     }
 
     [Fact]
