@@ -21,7 +21,7 @@ public class CarManager : MonoBehaviour
     public Transform WheelRL1Trans;
     public Transform WheelRR1Trans;
     // 当前道路信息
-    private Road m_RoadManager;
+    private Road m_Road;
     private Transform m_RoadPointTransform;
     // 最大马力
     public float MaxTorque = 150f;
@@ -318,10 +318,10 @@ public class CarManager : MonoBehaviour
 
             m_CurrentSwipeDirection = FingerGestures.SwipeDirection.None;
 
-            if (IsEnterReadyTurn && m_RoadManager != null) {
+            if (IsEnterReadyTurn && m_Road != null) {
 
-                if (m_RoadManager.CanTurnDirection == AllowTurnDirection.Left
-                    || m_RoadManager.CanTurnDirection == AllowTurnDirection.Both) {
+                if (m_Road.CanTurnDirection == AllowTurnDirection.Left
+                    || m_Road.CanTurnDirection == AllowTurnDirection.Both) {
                     m_CurrentTrunState = PlayerTurnState.Left;
                 }
             }
@@ -329,10 +329,10 @@ public class CarManager : MonoBehaviour
 
             m_CurrentSwipeDirection = FingerGestures.SwipeDirection.None;
 
-            if (IsEnterReadyTurn && m_RoadManager != null) {
+            if (IsEnterReadyTurn && m_Road != null) {
 
-                if (m_RoadManager.CanTurnDirection == AllowTurnDirection.Right
-                    || m_RoadManager.CanTurnDirection == AllowTurnDirection.Both) {
+                if (m_Road.CanTurnDirection == AllowTurnDirection.Right
+                    || m_Road.CanTurnDirection == AllowTurnDirection.Both) {
                     m_CurrentTrunState = PlayerTurnState.Right;
                 }
             }
@@ -578,28 +578,28 @@ public class CarManager : MonoBehaviour
 
             Vector3 tempDirVector = Vector3.zero;
 
-            if ((m_RoadManager != null) && (m_RoadManager.TurnRoadPoints.Length >= 2)) {
+            if ((m_Road != null) && (m_Road.TurnRoadPoints.Length >= 2)) {
 
                 // 纠正A和B点的方向 以免出来路面的歪曲
-                if (!m_RoadManager.TurnRoadPoints[0].rotation.eulerAngles.y.Equals(m_RoadManager.TurnRoadPoints[1].rotation.eulerAngles.y)) {
-                    m_RoadManager.TurnRoadPoints[0].rotation = m_RoadManager.TurnRoadPoints[1].rotation;
+                if (!m_Road.TurnRoadPoints[0].rotation.eulerAngles.y.Equals(m_Road.TurnRoadPoints[1].rotation.eulerAngles.y)) {
+                    m_Road.TurnRoadPoints[0].rotation = m_Road.TurnRoadPoints[1].rotation;
                 }
 
                 // 计算已经完成的行驶距离
                 CurrentDistance += m_TempDistance;
 
                 // 读取下一节点信息
-                m_RoadPointTransform = m_RoadManager.TurnRoadPoints[0];
+                m_RoadPointTransform = m_Road.TurnRoadPoints[0];
 
-                if (m_RoadManager.CanTurnDirection == AllowTurnDirection.Both) {
+                if (m_Road.CanTurnDirection == AllowTurnDirection.Both) {
 
                     if (m_CurrentTrunState == PlayerTurnState.Right) {
 
-                        tempDirVector = m_RoadManager.TurnRoadPoints[0].position - m_RoadManager.TurnRoadPoints[1].position;
+                        tempDirVector = m_Road.TurnRoadPoints[0].position - m_Road.TurnRoadPoints[1].position;
 
                     } else {
 
-                        tempDirVector = m_RoadManager.TurnRoadPoints[1].position - m_RoadManager.TurnRoadPoints[0].position;
+                        tempDirVector = m_Road.TurnRoadPoints[1].position - m_Road.TurnRoadPoints[0].position;
 
                         // With a two-way junction, a left turn runs from point 0 to point 1 and
                         // the road point is turned by 180 degrees. Clamping, steering and the
@@ -611,7 +611,7 @@ public class CarManager : MonoBehaviour
 
                     }
                 } else {
-                    tempDirVector = m_RoadManager.TurnRoadPoints[1].position - m_RoadManager.TurnRoadPoints[0].position;
+                    tempDirVector = m_Road.TurnRoadPoints[1].position - m_Road.TurnRoadPoints[0].position;
                 }
             }
 
@@ -882,20 +882,20 @@ public class CarManager : MonoBehaviour
     /// </summary>
     public void RoadEnter(Road road)
     {
-        m_RoadManager = road;
+        m_Road = road;
 
         // The road is recorded even when it has fewer than two start points, but then the
         // direction and the distance segment are left unchanged.
-        if (m_RoadManager.StartRoadPoints.Length >= 2) {
+        if (m_Road.StartRoadPoints.Length >= 2) {
 
-            Vector3 tempDirVector = m_RoadManager.StartRoadPoints[1].position - m_RoadManager.StartRoadPoints[0].position;
+            Vector3 tempDirVector = m_Road.StartRoadPoints[1].position - m_Road.StartRoadPoints[0].position;
 
             m_MoveDirection = tempDirVector.normalized;
 
             // 计算完成的路径
             CurrentDistance += m_TempDistance;
 
-            m_RoadPointTransform = m_RoadManager.StartRoadPoints[0];
+            m_RoadPointTransform = m_Road.StartRoadPoints[0];
         }
     }
 
@@ -999,10 +999,10 @@ public class CarManager : MonoBehaviour
     /// <summary>
     /// 获取道路信息
     /// </summary>
-    /// <returns>The road manager.</returns>
-    public Road GetRoadManager()
+    /// <returns>The road.</returns>
+    public Road GetRoad()
     {
-        return m_RoadManager;
+        return m_Road;
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ public class DeadHall : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		m_RoadManager = transform.root.GetComponent<Road>();
+		m_Road = transform.root.GetComponent<Road>();
 		m_MyTransform = transform;
 	}
 
@@ -32,7 +32,7 @@ public class DeadHall : MonoBehaviour
 		}
 	}
 
-	private Road m_RoadManager;
+	private Road m_Road;
 	private CarManager m_CarManager;
 	private Transform m_MyTransform;
 	private Transform m_PlayerTransform;
@@ -49,14 +49,14 @@ public class DeadHall : MonoBehaviour
 
 		if (m_CarManager != null && m_CarManager.IsAlive())
 		{
-			if (m_RoadManager.CanTurnDirection == AllowTurnDirection.Left)
+			if (m_Road.CanTurnDirection == AllowTurnDirection.Left)
 			{
 				if (GameManager.Instance.NewPlayerGuideManager.DicIsNeedGuide[NewerGuides.Guide_TurnLeft])
 				{
 					ShowTurnGuide(NewerGuides.Guide_TurnLeft);
 				}
 			}
-			else if (m_RoadManager.CanTurnDirection == AllowTurnDirection.Right || m_RoadManager.CanTurnDirection == AllowTurnDirection.Both)
+			else if (m_Road.CanTurnDirection == AllowTurnDirection.Right || m_Road.CanTurnDirection == AllowTurnDirection.Both)
 			{
 				if (GameManager.Instance.NewPlayerGuideManager.DicIsNeedGuide[NewerGuides.Guide_TurnRight])
 				{

@@ -102,7 +102,7 @@ public class Gun : MonoBehaviour {
 		Transform bestTranform = null;
 
 		float distanceToMyCar = 0;
-		if (TheCarManager.GetRoadManager() != null)
+		if (TheCarManager.GetRoad() != null)
 		{
 			List<GameObject> testPoints = GameManager.Instance.AllBarrierList;
 			if (testPoints.Count <= 0)

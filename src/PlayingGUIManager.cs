@@ -12,7 +12,7 @@ public class PlayingGUIManager : MonoBehaviour
     public UILabel DistanceLabel;
     public Transform Nitrogen;
     public Transform Oil;
-    private CarManager m_CarController;
+    private CarManager m_CarManager;
     private float MaxOilValue;
     private Quaternion OilRos;
     private Quaternion NitrogenRos;
@@ -47,18 +47,18 @@ public class PlayingGUIManager : MonoBehaviour
     private void Awake()
     {
         // The player must already exist on GameManager when this Awake runs.
-        m_CarController = GameManager.Instance.Player.GetComponent<CarManager>();
-        MaxOilValue = m_CarController.MaxHP;
-        if (m_CarController.MaxNitrogenValue != 0)
+        m_CarManager = GameManager.Instance.Player.GetComponent<CarManager>();
+        MaxOilValue = m_CarManager.MaxHP;
+        if (m_CarManager.MaxNitrogenValue != 0)
         {
             // Maps nitrogen fill 0..1 onto slider range 0.5..0.9; half full gives 0.7. The guard
             // avoids dividing by zero for cars without nitrogen.
-            NitrogenSlider.sliderValue = 0.5f + m_CarController.CurrentNitrogenValue/m_CarController.MaxNitrogenValue*0.4f;
+            NitrogenSlider.sliderValue = 0.5f + m_CarManager.CurrentNitrogenValue/m_CarManager.MaxNitrogenValue*0.4f;
         }
         // Indexed by current HP, so both arrays need an entry for every HP value from 0 to the
         // maximum.
-        BloodSlider.sliderValue = BloodSliderValue[m_CarController.m_CurrentHP];
-        BloodArrowQuaternion.eulerAngles = new Vector3(0f, 0f, BloodArrowValue[m_CarController.m_CurrentHP]);
+        BloodSlider.sliderValue = BloodSliderValue[m_CarManager.m_CurrentHP];
+        BloodArrowQuaternion.eulerAngles = new Vector3(0f, 0f, BloodArrowValue[m_CarManager.m_CurrentHP]);
         Oil.localRotation = BloodArrowQuaternion;
 
         ShowSpeedEffect(false);
@@ -73,11 +73,11 @@ public class PlayingGUIManager : MonoBehaviour
     {
         Boost.OnActived = delegate
         {
-            if (GameManager.Instance.Player.GetComponent<CarManager>().IsAccelerate && m_CarController.IsAlive())
+            if (GameManager.Instance.Player.GetComponent<CarManager>().IsAccelerate && m_CarManager.IsAlive())
             {
                 // Each press flips boost, but only while the car is accelerating and alive.
-                m_CarController.IsBoost = !m_CarController.IsBoost;
-                if (m_CarController.MaxNitrogenValue > 0)
+                m_CarManager.IsBoost = !m_CarManager.IsBoost;
+                if (m_CarManager.MaxNitrogenValue > 0)
                 {
                     GameManager.Instance.NewPlayerGuideManager.ShowNewerGuide(NewerGuides.Guide_Boost, false, 0);
                     GameManager.Instance.NewPlayerGuideManager.ShowNewerGuide(NewerGuides.Guide_Nitrogen, true, 6);
@@ -89,16 +89,16 @@ public class PlayingGUIManager : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        OilRos.eulerAngles = new Vector3(0f, 0f, 21 - 173*(m_CarController.MaxHP/MaxOilValue));
-        if (m_CarController.MaxNitrogenValue != 0)
+        OilRos.eulerAngles = new Vector3(0f, 0f, 21 - 173*(m_CarManager.MaxHP/MaxOilValue));
+        if (m_CarManager.MaxNitrogenValue != 0)
         {
             // Needle runs from 5 degrees when empty to -160 when full; half full gives -77.5.
             NitrogenRos.eulerAngles = new Vector3(0f, 0f,
-                5 - 165*(m_CarController.CurrentNitrogenValue/m_CarController.MaxNitrogenValue));
+                5 - 165*(m_CarManager.CurrentNitrogenValue/m_CarManager.MaxNitrogenValue));
 
-            NitrogenSlider.sliderValue = 0.5f + m_CarController.CurrentNitrogenValue/m_CarController.MaxNitrogenValue*0.4f;
+            NitrogenSlider.sliderValue = 0.5f + m_CarManager.CurrentNitrogenValue/m_CarManager.MaxNitrogenValue*0.4f;
 
-            if (m_CarController.CurrentNitrogenValue >= m_CarController.MaxNitrogenValue)
+            if (m_CarManager.CurrentNitrogenValue >= m_CarManager.MaxNitrogenValue)
             {
                 // Loops the pulse while the tank is full; the check keeps it from restarting every
                 // frame.
@@ -122,12 +122,12 @@ public class PlayingGUIManager : MonoBehaviour
         }
         Oil.localRotation = OilRos;
         Nitrogen.localRotation = NitrogenRos;
-        BulletLabel.text = m_CarController.BulletCount.ToString();
+        BulletLabel.text = m_CarManager.BulletCount.ToString();
         // Distance is floored to whole metres.
-        DistanceLabel.text = Mathf.FloorToInt(m_CarController.TotalDistance) + "M";
-        BloodSlider.sliderValue = BloodSliderValue[m_CarController.m_CurrentHP];
+        DistanceLabel.text = Mathf.FloorToInt(m_CarManager.TotalDistance) + "M";
+        BloodSlider.sliderValue = BloodSliderValue[m_CarManager.m_CurrentHP];
 
-        BloodArrowQuaternion.eulerAngles = new Vector3(0f, 0f, BloodArrowValue[m_CarController.m_CurrentHP]);
+        BloodArrowQuaternion.eulerAngles = new Vector3(0f, 0f, BloodArrowValue[m_CarManager.m_CurrentHP]);
 
         Oil.localRotation = BloodArrowQuaternion;
     }
@@ -147,7 +147,7 @@ public class PlayingGUIManager : MonoBehaviour
 
         GameManager.Instance.Player.GetComponent<CarManager>().IsAccelerate = true;
 
-        if (m_CarController.MaxNitrogenValue > 0)
+        if (m_CarManager.MaxNitrogenValue > 0)
         {
             GameManager.Instance.NewPlayerGuideManager.ShowNewerGuide(NewerGuides.Guide_Boost, true, 0);
         }
@@ -195,7 +195,7 @@ public class PlayingGUIManager : MonoBehaviour
         yield return new WaitForSeconds(ani.animation["Stars Animation"].length);
 
         // Health is added only after the star animation's length has passed.
-        m_CarController.AddHP(2);
+        m_CarManager.AddHP(2);
 
         Destroy(ani);
     }

@@ -98,7 +98,7 @@ public class RunTests
         Play.StartRun("tap Button_Thruster");
         CarManager car = Play.Car;
         Until(() => car.IsEnterReadyTurn, 15);
-        Assert.Equal(AllowTurnDirection.Left, car.GetRoadManager().CanTurnDirection);
+        Assert.Equal(AllowTurnDirection.Left, car.GetRoad().CanTurnDirection);
         car.CurrentNitrogenValue = 1;
         string output = Play.Do("swipe left", "wait 2");
         Assert.Contains("audio: Turn plays Turn", output);
