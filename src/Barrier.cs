@@ -92,23 +92,23 @@ public class Barrier : ShotBase {
 		GameManager.Instance.AllBarrierList.Remove(gameObject);
 		for (int i = 0 ; i < AttachRighbodyObjects.Length ; i++)
 		{
-			GameObject airTest = AttachRighbodyObjects[i];
-			airTest.rigidbody.isKinematic = false;
-			airTest.collider.isTrigger = false;
+			GameObject piece = AttachRighbodyObjects[i];
+			piece.rigidbody.isKinematic = false;
+			piece.collider.isTrigger = false;
 
-			Physics.IgnoreCollision(GameManager.Instance.Player.collider,airTest.collider);
+			Physics.IgnoreCollision(GameManager.Instance.Player.collider,piece.collider);
 
-			Vector3 dir = (airTest.transform.position - GameManager.Instance.Player.transform.position).normalized;
+			Vector3 dir = (piece.transform.position - GameManager.Instance.Player.transform.position).normalized;
 			CarManager carManager = hitCollider.gameObject.GetComponent<CarManager>();
 			if (carManager != null)
 			{
 				// Scatter speed scales with car speed, e.g. at speed 100 the pieces fly at 30 to
 				// 80.
-				airTest.rigidbody.velocity = dir * Random.Range(30,80) * carManager.CurrentSpeed /100;
+				piece.rigidbody.velocity = dir * Random.Range(30,80) * carManager.CurrentSpeed /100;
 			}
 			else
 			{
-				airTest.rigidbody.velocity = dir * 80;
+				piece.rigidbody.velocity = dir * 80;
 			}
 		}
 	}

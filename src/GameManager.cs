@@ -333,53 +333,53 @@ public class GameManager : MonoBehaviour
         GameObject player = Instantiate(AllPlayers[carIndex]) as GameObject;//实例化玩家车
         player.name = "PlayerCar";
         CarManager cm = player.GetComponent<CarManager>();//获取车管理脚本
-        PropInit temp = GetProp(PropType.油箱);
-        if (temp != null)
+        PropInit tankProp = GetProp(PropType.油箱);
+        if (tankProp != null)
         {
             // Each upgrade applies only when its level key exists for this car; GetProp returns
             // null otherwise.
-            cm.MaxHP = temp.Time;
+            cm.MaxHP = tankProp.Time;
         }
         
-        PropInit temp1 = GetProp(PropType.引擎);
-        if (temp1 != null)
+        PropInit engineProp = GetProp(PropType.引擎);
+        if (engineProp != null)
         {
             // Percentage boost with integer maths if the fields are ints; e.g. torque 200 and
             // value 15 gives 200 + 3000/100 = 230.
-            cm.MaxTorque += cm.MaxTorque * temp1.Time / 100;//根据引擎等级增加动力
+            cm.MaxTorque += cm.MaxTorque * engineProp.Time / 100;//根据引擎等级增加动力
         }
         
-        PropInit temp2 = GetProp(PropType.枪);
-        if (temp2 != null)
+        PropInit gunProp = GetProp(PropType.枪);
+        if (gunProp != null)
         {
-            cm.BulletCount=temp2.Time;
-            GameObject gunpre = Instantiate(Resources.Load(temp2.PrefabName)) as GameObject;
-            gunpre.transform.parent = cm.Gun_Parent;
-            gunpre.transform.localPosition = Vector3.zero;
+            cm.BulletCount=gunProp.Time;
+            GameObject gunObject = Instantiate(Resources.Load(gunProp.PrefabName)) as GameObject;
+            gunObject.transform.parent = cm.Gun_Parent;
+            gunObject.transform.localPosition = Vector3.zero;
             // Upgrade prefabs are rotated 270 degrees around X to line up with the car's mount
             // point.
-            gunpre.transform.localRotation = Quaternion.Euler(new Vector3(270, 0, 0));
-            gunpre.transform.localScale = Vector3.one;
+            gunObject.transform.localRotation = Quaternion.Euler(new Vector3(270, 0, 0));
+            gunObject.transform.localScale = Vector3.one;
         }
         
-        PropInit temp3 = GetProp(PropType.车轮);
-        if (temp3 != null)
+        PropInit wheelProp = GetProp(PropType.车轮);
+        if (wheelProp != null)
         {           
             // Applied after the engine boost, so the two compound; e.g. 230 and 10 gives 253.
-            cm.MaxTorque += cm.MaxTorque * temp3.Time / 100;
-            cm.SetWheelTireTexture(Resources.Load(temp3.PrefabName) as Texture);
+            cm.MaxTorque += cm.MaxTorque * wheelProp.Time / 100;
+            cm.SetWheelTireTexture(Resources.Load(wheelProp.PrefabName) as Texture);
         }
         
-        PropInit temp4 = GetProp(PropType.推进器);
-        if (temp4 != null)
+        PropInit thrusterProp = GetProp(PropType.推进器);
+        if (thrusterProp != null)
         {
-            cm.MaxNitrogenValue = temp4.Time;
-            GameObject tuijinpre = Instantiate(Resources.Load(temp4.PrefabName)) as GameObject;
-            cm.NitrogenManager = tuijinpre.GetComponent<Nitrogen>();
-            tuijinpre.transform.parent = cm.Tuijin_Parent;
-            tuijinpre.transform.localPosition = Vector3.zero;
-            tuijinpre.transform.localRotation = Quaternion.Euler(new Vector3(270, 0, 0));
-            tuijinpre.transform.localScale = Vector3.one;
+            cm.MaxNitrogenValue = thrusterProp.Time;
+            GameObject thrusterObject = Instantiate(Resources.Load(thrusterProp.PrefabName)) as GameObject;
+            cm.NitrogenManager = thrusterObject.GetComponent<Nitrogen>();
+            thrusterObject.transform.parent = cm.Tuijin_Parent;
+            thrusterObject.transform.localPosition = Vector3.zero;
+            thrusterObject.transform.localRotation = Quaternion.Euler(new Vector3(270, 0, 0));
+            thrusterObject.transform.localScale = Vector3.one;
         }
         return player;
     }

@@ -44,31 +44,31 @@ public class MyPlayAlpahaT : MonoBehaviour {
 	public bool isOne = true;
 	void fontAlpha0()
 	{
-		UILabel color = gameObject.GetComponent<UILabel>();
-		Color a = color.color;
-		a.a = startAlpha;
-		color.color = a;
+		UILabel label = gameObject.GetComponent<UILabel>();
+		Color _color = label.color;
+		_color.a = startAlpha;
+		label.color = _color;
 	}
 	void AlphaChangeFont(float values)
 	{
-		UILabel color = gameObject.GetComponent<UILabel>();
-		Color a = color.color;
-		a.a = values;
-		color.color = a;
+		UILabel label = gameObject.GetComponent<UILabel>();
+		Color _color = label.color;
+		_color.a = values;
+		label.color = _color;
 	}
 	void AlphaChange(float values)
 	{
-		UISprite color = gameObject.GetComponent<UISprite>();
-		Color a = color.color;
-		a.a = values;
-		color.color = a;
+		UISprite sprite = gameObject.GetComponent<UISprite>();
+		Color _color = sprite.color;
+		_color.a = values;
+		sprite.color = _color;
 	}
 	
 	void _ColorAlpha(){
-		UISprite color_texture = gameObject.GetComponent<UISprite>();
+		UISprite sprite = gameObject.GetComponent<UISprite>();
 		
-		Color _color = color_texture.color;
+		Color _color = sprite.color;
 		_color.a = startAlpha;
-		color_texture.color = _color;
+		sprite.color = _color;
 	}
 }

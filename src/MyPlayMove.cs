@@ -23,19 +23,19 @@ public class MyPlayMove : MonoBehaviour {
 	}
 	
 	void AlphaChange(float values){
-		UISprite color_texture = gameObject.GetComponent<UISprite>();
+		UISprite sprite = gameObject.GetComponent<UISprite>();
 		
-		Color _color = color_texture.color;
+		Color _color = sprite.color;
 		_color.a = values;
-		color_texture.color=_color;
+		sprite.color=_color;
 	}
 	
 	void _ColorAlpha(){
-		UISprite color_texture = gameObject.GetComponent<UISprite>();
+		UISprite sprite = gameObject.GetComponent<UISprite>();
 		
-		Color _color = color_texture.color;
+		Color _color = sprite.color;
 		// Alpha is 0 until the delayed fade starts, whatever startAlpha is.
 		_color.a = 0;
-		color_texture.color=_color;
+		sprite.color=_color;
 	}
 }

@@ -17,18 +17,18 @@ public class MyPlayMoveFont : MonoBehaviour {
 	}
 	
 	void AlphaChange(float values){
-		UILabel color_texture = gameObject.GetComponent<UILabel>();
+		UILabel label = gameObject.GetComponent<UILabel>();
 		
-		Color _color = color_texture.color;
+		Color _color = label.color;
 		_color.a = values;
-		color_texture.color=_color;
+		label.color=_color;
 	}
 	
 	void _ColorAlpha(){
-		UILabel color_texture = gameObject.GetComponent<UILabel>();
+		UILabel label = gameObject.GetComponent<UILabel>();
 		
-		Color _color = color_texture.color;
+		Color _color = label.color;
 		_color.a = 0;
-		color_texture.color=_color;
+		label.color=_color;
 	}
 }

@@ -16,19 +16,19 @@ public class MyPlayMoveUITexture : MonoBehaviour {
 	
 	void AlphaChange(float values){
 		// Alpha is written to the UITexture material's color, not to a widget color.
-		Material color_texture = gameObject.GetComponent<UITexture>().material;
+		Material material = gameObject.GetComponent<UITexture>().material;
 		
-		Color _color = color_texture.color;
+		Color _color = material.color;
 		_color.a = values;
-		color_texture.color=_color;
+		material.color=_color;
 	}
 	
 	void _ColorAlpha(){
 		// The material stays at alpha 0 until the delayed fade starts.
-		Material color_texture = gameObject.GetComponent<UITexture>().material;
+		Material material = gameObject.GetComponent<UITexture>().material;
 		
-		Color _color = color_texture.color;
+		Color _color = material.color;
 		_color.a = 0;
-		color_texture.color=_color;
+		material.color=_color;
 	}
 }

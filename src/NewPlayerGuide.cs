@@ -91,9 +91,9 @@ public class NewPlayerGuide : MonoBehaviour {
 	/// Showing is skipped if already visible, so repeat calls do not start extra hide timers; a
 	/// showTime of 0 or less leaves the sign up until hidden explicitly.
 	/// </summary>
-	public void ShowNewerGuide(NewerGuides guideName,bool isSHow,float showTime)
+	public void ShowNewerGuide(NewerGuides guideName,bool isShow,float showTime)
 	{
-		if (isSHow)
+		if (isShow)
 		{
 			if (DicIsNeedGuide[guideName] && !m_DicGuideObject[guideName].GetComponent<MeshRenderer>().enabled)
 			{

@@ -166,10 +166,10 @@ public class PlayingGUIManager : MonoBehaviour
 
     public void ShowHitZombieEffect()
     {
-        var q = Instantiate(Star) as GameObject;
-        q.transform.parent = transform;
-        q.transform.localScale = new Vector3(28, 28, 1);
-        q.animation.Play();
+        var star = Instantiate(Star) as GameObject;
+        star.transform.parent = transform;
+        star.transform.localScale = new Vector3(28, 28, 1);
+        star.animation.Play();
 
         GameManager.ZombieHitCount++;
 

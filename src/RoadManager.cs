@@ -215,20 +215,20 @@ public class RoadManager : MonoBehaviour
         int currentSize = tempRoadObject.GetComponent<RoadSetting>().RoadSize;
         // Spacing uses the larger of the two sizes. With 88 and 120 the next piece sits 120 units
         // away.
-        int temp1Size = parentSetting.RoadSize > currentSize ? parentSetting.RoadSize : currentSize;
+        int roadSpacing = parentSetting.RoadSize > currentSize ? parentSetting.RoadSize : currentSize;
 
         switch(direction)
         {
             case RoadDirection.Forward:
-                roadPos = new Vector3(0, 0, temp1Size);
+                roadPos = new Vector3(0, 0, roadSpacing);
                 roadQuaternion.eulerAngles = Vector3.zero;
                 break;
             case RoadDirection.Left:
-                roadPos = new Vector3(-temp1Size, 0, 0);
+                roadPos = new Vector3(-roadSpacing, 0, 0);
                 roadQuaternion.eulerAngles = new Vector3(0, 270, 0);
                 break;
             case RoadDirection.Right:
-                roadPos = new Vector3(temp1Size, 0, 0);
+                roadPos = new Vector3(roadSpacing, 0, 0);
                 roadQuaternion.eulerAngles = new Vector3(0, 90, 0);
                 break;
         }

@@ -364,10 +364,10 @@ public class ShopManager : MonoBehaviour
         prop.transform.parent = parent;
         prop.transform.localPosition = Vector3.zero;
         prop.transform.localScale = Vector3.one;
-        Quaternion quated = new Quaternion();
+        Quaternion rotation = new Quaternion();
         // The imported parts need -90 degrees on X to stand upright under the mount point.
-        quated.eulerAngles = new Vector3(-90f, 0, 0);
-        prop.transform.localRotation = quated;
+        rotation.eulerAngles = new Vector3(-90f, 0, 0);
+        prop.transform.localRotation = rotation;
     }
     void SetWheelRender(Renderer[] renders, int id, int level)
     {
