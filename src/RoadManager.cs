@@ -79,9 +79,6 @@ public class RoadManager : MonoBehaviour
     public void InitRoads()
     {
         RoadInstanceList = new List<string>();
-        // This adds the new empty list to itself, so it stays empty and the first SetNextRoad
-        // refills it from the saved order.
-        RoadInstanceList.AddRange(RoadInstanceList);
         LeftAndRightRoadList = new List<RoadSetting>();
         for(int i = 0, length = RoadsInstancedList.Count; i < length; i++)
         {
@@ -181,7 +178,6 @@ public class RoadManager : MonoBehaviour
     /// <param name="direction">Direction.</param>
     private void SetNextRoad(Transform parent, RoadDirection direction, bool leftandright, bool add)
     {
-        int roadObjectListLength = RoadObjectList.Count;
         // An empty queue is refilled from the saved order, so the road sequence loops for ever.
         if(RoadInstanceList.Count <= 0)
         {
@@ -244,7 +240,7 @@ public class RoadManager : MonoBehaviour
         tempRoadObject.transform.parent = null;
         RoadObjectList.Add(tempRoadObject);
         tempRoadObject.transform.GetComponent<Road>().CreateObjects();
-        roadObjectListLength = RoadObjectList.Count;
+        int roadObjectListLength = RoadObjectList.Count;
         // Keeps at most three live pieces by recycling the oldest, but skips this on the first
         // fork branch.
         if(roadObjectListLength > 3 && !leftandright)
@@ -291,10 +287,9 @@ public class RoadManager : MonoBehaviour
     private List<string> GetRoadData(string xml)
     {
         List<string> strList = new List<string>();
-        TextAsset textAsset = new TextAsset();
         // Loads Resources/XML/<name>; each child element must carry a name attribute that matches
         // a key in RoadsDic.
-        textAsset = (TextAsset)Resources.Load("XML/" + xml, typeof(TextAsset));
+        TextAsset textAsset = (TextAsset)Resources.Load("XML/" + xml, typeof(TextAsset));
 
         XmlDocument xmlDocument = new XmlDocument();
         xmlDocument.LoadXml(textAsset.text);
