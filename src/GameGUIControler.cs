@@ -145,7 +145,7 @@ public class GameGUIControler : MonoBehaviour
         DestroyAllGUIs();
         GameObject temp = Instantiate(GUIObjects[id]) as GameObject;
         // CurrentGUIName is what Update switches on for the back key.
-        temp.name = CurrentGUIName = (GUIObjects[id] as GameObject).name;
+        temp.name = CurrentGUIName = GUIObjects[id].name;
         temp.transform.parent = GUIParent;
         temp.transform.localPosition = Vector3.zero;
         temp.transform.localScale = Vector3.one;
@@ -171,7 +171,7 @@ public class GameGUIControler : MonoBehaviour
     public GameObject CreateGUIPrefab(int id)
     {
         GameObject temp = Instantiate(GUIObjects[id]) as GameObject;
-        temp.name = (GUIObjects[id] as GameObject).name;
+        temp.name = GUIObjects[id].name;
         temp.transform.parent = GUIParent;
         // Placed at z 50 under the same parent, so it sits apart in depth from screens at z 0.
         temp.transform.localPosition = new Vector3(0f, 0f, 50f);

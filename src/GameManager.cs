@@ -396,15 +396,14 @@ public class GameManager : MonoBehaviour
         {
             // On the first launch, the starting coins come from the XML. Each child element
             // overwrites the last, so the final one wins.
-            TextAsset text = new TextAsset();
-            text = (TextAsset)Resources.Load("XML/DefaultPlayerConfig", typeof(TextAsset));
+            TextAsset text = (TextAsset)Resources.Load("XML/DefaultPlayerConfig", typeof(TextAsset));
             try
             {
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(text.text);
                 foreach (XmlElement node in doc.DocumentElement)
                 {
-                    int defaultCoin = int.Parse(node.Attributes["defaultCoin"].Value.ToString());
+                    int defaultCoin = int.Parse(node.Attributes["defaultCoin"].Value);
                     GlobalVariables.PlayerCoin = defaultCoin;
                     PlayerPrefsX.SetIntArray(PlayerCoinKey, new int[] { defaultCoin });
                 }
@@ -439,8 +438,7 @@ public class GameManager : MonoBehaviour
     public List<Prop> GetPropsConfig(string xml)
     {
         List<Prop> props = new List<Prop>();
-        TextAsset text = new TextAsset();
-        text = (TextAsset)Resources.Load("XML/" + xml, typeof(TextAsset));
+        TextAsset text = (TextAsset)Resources.Load("XML/" + xml, typeof(TextAsset));
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(text.text);
         foreach (XmlElement node in doc.DocumentElement)
@@ -450,19 +448,19 @@ public class GameManager : MonoBehaviour
             prop.Level = int.Parse(node.Attributes["level"].Value);
             // Each attribute is a list separated by '|', with at least "level" entries; extra
             // entries are ignored, fewer throw.
-            string[] time = node.Attributes["time"].Value.ToString().Split('|');
+            string[] time = node.Attributes["time"].Value.Split('|');
             prop.Time = new int[prop.Level];
             for (int i = 0; i < prop.Level; i++)
             {
                 prop.Time[i] = int.Parse(time[i]);
             }
-            string[] defaultvalue = node.Attributes["default"].Value.ToString().Split('|');
+            string[] defaultvalue = node.Attributes["default"].Value.Split('|');
             prop.DefaultValue = new int[prop.Level];
             for (int i = 0; i < prop.Level; i++)
             {
                 prop.DefaultValue[i] = int.Parse(defaultvalue[i]);
             }
-            string[] price = node.Attributes["price"].Value.ToString().Split('|');
+            string[] price = node.Attributes["price"].Value.Split('|');
             prop.Price = new int[prop.Level];
             for (int i = 0; i < prop.Level; i++)
             {
@@ -479,13 +477,12 @@ public class GameManager : MonoBehaviour
     public List<int> GetCarPrice(string xml)
     {
         List<int> prices = new List<int>();
-        TextAsset text = new TextAsset();
-        text = (TextAsset)Resources.Load("XML/" + xml, typeof(TextAsset));
+        TextAsset text = (TextAsset)Resources.Load("XML/" + xml, typeof(TextAsset));
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(text.text);
         foreach (XmlElement node in doc.DocumentElement)
         {
-            string[] price = node.Attributes["price"].Value.ToString().Split('|');
+            string[] price = node.Attributes["price"].Value.Split('|');
             // Exactly the first four prices are read from every element; fewer than four throws.
             for (int i = 0; i < 4; i++)
             {
@@ -607,7 +604,7 @@ public class GameManager : MonoBehaviour
         // Index 10 of GUIObjects must be the new-player guide prefab; it is not tracked, so screen
         // switches do not destroy it.
         GameObject temp = Instantiate(GameGUIManager.GUIObjects[10]) as GameObject;
-        temp.name = (GameGUIManager.GUIObjects[10]).name;
+        temp.name = GameGUIManager.GUIObjects[10].name;
         temp.transform.parent = GUIParent;
         temp.transform.localPosition = Vector3.zero;
         temp.transform.localScale = Vector3.one;

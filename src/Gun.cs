@@ -98,9 +98,6 @@ public class Gun : MonoBehaviour {
 	/// </summary>
 	private Transform SearchTarget()
 	{
-		float bestArm = 1000;
-		Transform bestTranform = null;
-
 		float distanceToMyCar = 0;
 		if (TheCarManager.GetRoad() != null)
 		{
@@ -125,6 +122,6 @@ public class Gun : MonoBehaviour {
 			}
 		}
 
-		return bestTranform;
+		return null;
 	}
 }

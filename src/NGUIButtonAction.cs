@@ -5,11 +5,11 @@ public class NGUIButtonAction : MonoBehaviour
 {
     public delegate void ButtonEvent();
 
-    public NGUIButtonAction.ButtonEvent OnActived;
-    public NGUIButtonAction.ButtonEvent OnTriggerActivedAfter;
-    public NGUIButtonAction.ButtonEvent OnQuickClick;
-    public NGUIButtonAction.ButtonEvent OnPressBefore;
-    public NGUIButtonAction.ButtonEvent OnPressAfter;
+    public ButtonEvent OnActived;
+    public ButtonEvent OnTriggerActivedAfter;
+    public ButtonEvent OnQuickClick;
+    public ButtonEvent OnPressBefore;
+    public ButtonEvent OnPressAfter;
     public bool NGUI_Button = true;
     [HideInInspector]
     public bool CanQuickClick = true;

@@ -37,9 +37,8 @@ public class NewPlayerGuide : MonoBehaviour {
 
 
 		// Assumes every enum value has an entry in m_DicGuideObject, else the indexer throws here.
-		foreach (int gei in System.Enum.GetValues(typeof(NewerGuides)))
+		foreach (NewerGuides guideName in System.Enum.GetValues(typeof(NewerGuides)))
 		{
-			NewerGuides guideName = (NewerGuides)(int)System.Enum.Parse(typeof(NewerGuides), gei.ToString());
 			DicIsNeedGuide.Add(guideName,false);
 			m_DicGuideObject[guideName].GetComponent<MeshRenderer>().enabled = false;
 

@@ -157,7 +157,6 @@ public class ShopManager : MonoBehaviour
         {
             PlayerPrefsX.SetIntArray(m_GameManager.PropKey[1] + CurrentCarID, new int[] { 1 });
         }
-        string carType = "Props" + CurrentCarID;
         // Loads the price table for this car before the loop reads it; the buy handlers use the
         // same table later.
         m_GameManager.GamePropConfig = m_GameManager.GetPropsConfig("Props" + CurrentCarID);
@@ -180,7 +179,7 @@ public class ShopManager : MonoBehaviour
             }
             // Fill is level / Level, e.g. level 2 of a 4-level part gives 0.5.
             float sliderValue = 1f / m_GameManager.GamePropConfig[i].Level;
-            SetPropStatus(i, sliderValue * (float)currentLevel, price, currentLevel);
+            SetPropStatus(i, sliderValue * currentLevel, price, currentLevel);
             LoadProp(i, currentLevel);
         }
     }
@@ -280,7 +279,7 @@ public class ShopManager : MonoBehaviour
         {
             price = m_GameManager.GamePropConfig[propID].Price[currentLevel];
             float sliderValue = 1f / m_GameManager.GamePropConfig[propID].Level;
-            SetPropStatus(propID, sliderValue * (float)currentLevel, price, currentLevel);
+            SetPropStatus(propID, sliderValue * currentLevel, price, currentLevel);
         }
         else
         {
@@ -326,7 +325,6 @@ public class ShopManager : MonoBehaviour
         // The enum order (0 tank, 1 wheels, 2 thrusters, 3 engine, 4 gun) matches the propID used
         // as PropKey index. Tank and engine change nothing on the model.
         PropType type = (PropType)propID;
-        int currentCarID = CurrentCarID;
         switch (type)
         {
             case PropType.油箱:
@@ -334,13 +332,13 @@ public class ShopManager : MonoBehaviour
             case PropType.引擎:
                 break;
             case PropType.枪:
-                SetPropObject(m_CarShow.CarProps[currentCarID].GunParent, currentCarID, "Gun", level);
+                SetPropObject(m_CarShow.CarProps[CurrentCarID].GunParent, CurrentCarID, "Gun", level);
                 break;
             case PropType.车轮:
-                SetWheelRender(m_CarShow.CarProps[currentCarID].WheelRenders, currentCarID, level);
+                SetWheelRender(m_CarShow.CarProps[CurrentCarID].WheelRenders, CurrentCarID, level);
                 break;
             case PropType.推进器:
-                SetPropObject(m_CarShow.CarProps[currentCarID].TunjinParent, currentCarID, "Tuijin", level);
+                SetPropObject(m_CarShow.CarProps[CurrentCarID].TunjinParent, CurrentCarID, "Tuijin", level);
                 break;
         }
 
@@ -351,10 +349,9 @@ public class ShopManager : MonoBehaviour
     {
         // Removes the old part first so upgrades replace it rather than stack.
         UninstallChildren(parent);
-        int i = id;
         GameObject prop;
         // The resource path is built as Props/Car{id}_{part}_{level}, e.g. "Props/Car1_Gun_2".
-        prop = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Props/Car" + i + "_" + weapon + "_" + level)) as GameObject;
+        prop = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Props/Car" + id + "_" + weapon + "_" + level)) as GameObject;
         Gun gun = prop.GetComponent<Gun>();
         // The Gun component is removed because this is only a display copy.
         if (gun)
@@ -371,8 +368,7 @@ public class ShopManager : MonoBehaviour
     }
     void SetWheelRender(Renderer[] renders, int id, int level)
     {
-        int i = id;
-        Texture tex = UnityEngine.Resources.Load("Props/Car" + i + "_luntai" + level) as Texture;
+        Texture tex = UnityEngine.Resources.Load("Props/Car" + id + "_luntai" + level) as Texture;
         foreach (Renderer render in renders)
         {
             // Using .material makes an instance per renderer, so the texture change affects only

@@ -126,7 +126,7 @@ public class ZomebieBase : ShotBase {
 					tempList.Remove((int)m_CurrentMoveDirection);
 					int i = Random.Range(0,3);
 					int finalDir = tempList[i];
-					m_CurrentMoveDirection = (MoveDirection)(int)System.Enum.Parse(typeof(MoveDirection),finalDir.ToString());
+					m_CurrentMoveDirection = (MoveDirection)finalDir;
 					if (m_CurrentMoveDirection == MoveDirection.Back)
 					{
 						m_CurrentMovePosition = m_BackPosition;
