@@ -118,7 +118,7 @@ public class CarManager : MonoBehaviour
     // 当前行驶距离
     private float CurrentDistance = 0f;
     // 当前节点距离
-    private float m_TempDistance = 0f;
+    private float m_SegmentDistance = 0f;
     // 总行驶距离
     [HideInInspector]
     public float TotalDistance = 0f;
@@ -226,11 +226,11 @@ public class CarManager : MonoBehaviour
 
                 // Distance is measured on the road point's height plane, from the current segment
                 // start to the car, as a straight line.
-                Vector3 tempDistance = new Vector3(transform.position.x, m_RoadPointTransform.position.y, transform.position.z);
+                Vector3 flatPosition = new Vector3(transform.position.x, m_RoadPointTransform.position.y, transform.position.z);
 
-                m_TempDistance = (tempDistance - m_RoadPointTransform.position).magnitude;
+                m_SegmentDistance = (flatPosition - m_RoadPointTransform.position).magnitude;
 
-                TotalDistance = m_TempDistance + CurrentDistance;
+                TotalDistance = m_SegmentDistance + CurrentDistance;
             }
         }
 
@@ -586,7 +586,7 @@ public class CarManager : MonoBehaviour
                 }
 
                 // 计算已经完成的行驶距离
-                CurrentDistance += m_TempDistance;
+                CurrentDistance += m_SegmentDistance;
 
                 // 读取下一节点信息
                 m_RoadPointTransform = m_Road.TurnRoadPoints[0];
@@ -893,7 +893,7 @@ public class CarManager : MonoBehaviour
             m_MoveDirection = tempDirVector.normalized;
 
             // 计算完成的路径
-            CurrentDistance += m_TempDistance;
+            CurrentDistance += m_SegmentDistance;
 
             m_RoadPointTransform = m_Road.StartRoadPoints[0];
         }
